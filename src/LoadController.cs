@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadController : MonoBehaviour {
+
+	private bool lobbyLoaded;
+
+	// Update is called once per frame
+	void Update () {
+		SceneManager.LoadScene("lobby");
+		lobbyLoaded = true;
+	}
+}
