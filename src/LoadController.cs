@@ -7,6 +7,8 @@ public class LoadController : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
+		if (lobbyLoaded)
+			return;
 		SceneManager.LoadScene("lobby");
 		lobbyLoaded = true;
 	}

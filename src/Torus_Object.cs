@@ -22,7 +22,7 @@ public class Torus_Object {
 		_mesh_renderer = _game_object.AddComponent<MeshRenderer>();
 		_mesh_renderer.sharedMaterial = create_material();
 
-		_torus_mesh.update_mesh(radius: 0.45f, length_percentage: 1.0f, width: 0.1f, color:Color.white, arc_radians: Mathf.PI * 2.0f);
+		_torus_mesh.update_mesh(z_distance: 1.0f, torus_radius: 0.45f, torus_width: 0.1f, torus_color: Color.white, torus_angle: Mathf.PI * 2.0f);
 	}
 	private Material create_material() {
 		Shader shader = Shader.Find("Hidden/Internal-Colored");

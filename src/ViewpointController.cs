@@ -30,6 +30,7 @@ public class ViewpointController : MonoBehaviour
 	private ViewpointTarget[] viewpointTargets;
 	private ResourceController resourceController;
 	private Coroutine fadingCoroutine;
+	private Coroutine backgroundFadeCoroutine;
 	public AudioClip transition_sound;
 	private AudioSource _one_shot_audio;
 
@@ -93,13 +94,25 @@ public class ViewpointController : MonoBehaviour
 		start_new_background_music();
 	}
 
-	static void fade_in_background_music() {
+	void fade_in_background_music() {
+		backgroundFadeCoroutine = StartCoroutine(FadeInBackgroundMusic());
 	}
 
-	static void fade_out_background_music() {
+	void fade_out_background_music() {
+		if(backgroundFadeCoroutine != null) StopCoroutine(backgroundFadeCoroutine);
+		backgroundFadeCoroutine = StartCoroutine(FadeOutBackgroundMusic());
 	}
 
-	static void start_new_background_music() {
+	void start_new_background_music() {
+		string backgroundAudioName = CurrentViewpoint().GetBackgroundAudioName();
+		if(backgroundAudioName == string.Empty)
+		{
+			fade_out_background_music();
+		}
+		else
+		{
+			resourceController.load_audio_clip_async("Audio/Background/" + backgroundAudioName, back_ground_audio_loaded);
+		}
 	}
 
 	public int getCurrentViewpointIndex() {
@@ -220,8 +233,29 @@ public class ViewpointController : MonoBehaviour
 		}
 	}
 
-	void back_ground_audio_loaded()	{
+	void back_ground_audio_loaded(AudioClip audio_clip)	{
+		// The same music keeps playing across viewpoints.
+		if(backgroundAudioSource.clip == audio_clip && backgroundAudioSource.isPlaying)
+			return;
 
+		// A running fade-out would otherwise stop the new music.
+		if(backgroundFadeCoroutine != null) StopCoroutine(backgroundFadeCoroutine);
+
+		backgroundAudioSource.clip = audio_clip;
+		backgroundAudioSource.Play();
+		fade_in_background_music();
+	}
+
+	IEnumerator FadeInBackgroundMusic()
+	{
+		float fadeInTime = 0;
+		backgroundAudioSource.volume = 0f;
+		while(backgroundAudioSource.volume < backgroundAudioVolume)
+		{
+			fadeInTime += Time.deltaTime;
+			backgroundAudioSource.volume = Mathf.Lerp(0f, backgroundAudioVolume, fadeInTime);
+			yield return null;
+		}
 	}
 
 	IEnumerator FadeOutBackgroundMusic()
