@@ -142,12 +142,11 @@ public class Tour
 
     static void Point(GameObject target)
     {
-        bool left = OVRInput.connected == OVRInput.Controller.LTrackedRemote;
         if (target == null)
             return;
         if (OVRInput.connected == OVRInput.Controller.None)
             Console.WriteLine("error: no remote connected");
-        else if (left)
+        else if (OVRInput.connected == OVRInput.Controller.LTrackedRemote)
             OVRInput.leftRotation = Quaternion.LookRotation(target.transform.position - OVRInput.leftPosition, Vector3.up);
         else
             OVRInput.rightRotation = Quaternion.LookRotation(target.transform.position - OVRInput.rightPosition, Vector3.up);

@@ -83,6 +83,7 @@ public static class Scenes
         GameObject loader = Make("Loader", null, Vector3.zero);
         loader.AddComponent<ResourceController>();
         loader.AddComponent<LoadController>();
+        loader.AddComponent<PermissionsCheck>();
     }
 
     static Transform MainCamera()

@@ -98,6 +98,23 @@ public class JobTests
     }
 
     [Fact]
+    public void Viewpoints_ignore_out_of_range_indices_and_show_a_mono_panorama_in_both_eyes()
+    {
+        Play play = MainScene();
+        ViewpointController controller = ViewpointController.Instance;
+        Assert.Equal(new[] { 1, 3 }, Get<Viewpoint>("Viewpoint 2").getTargets());
+        controller.TransitionToViewpoint(0);
+        controller.TransitionToViewpoint(4);
+        Assert.Equal(1, controller.getCurrentViewpointIndex());
+        controller.TransitionToViewpoint(3);
+        play.Run("wait 1.2");
+        Assert.Equal(new[] { "03_LEFT", "03_LEFT" }, new[] { Texture("Left Eye", "_Tex0"), Texture("Right Eye", "_Tex0") });
+        controller.ActivateViewpoint(2);
+        Assert.True(Active("Viewpoint 2"));
+        Assert.False(Active("Viewpoint 3"));
+    }
+
+    [Fact]
     public void Narration_follows_its_delay_and_the_voiceover_button()
     {
         Play play = MainScene();
@@ -281,6 +298,8 @@ public class JobTests
         Assert.True((Get<LineRenderer>("Left Ray").GetPosition(1) - Get("Target 1-2").transform.position).magnitude < 1);
         play.Run("trigger", "wait 0.1");
         Assert.True(Active("Viewpoint 2"));
+        Get<ControllerCursor>("Left Cursor").SetPosition(new Vector3(0, 0, 5));
+        Assert.Equal(1f, Get("Left Cursor").transform.forward.z, 3);
         play.Run("remote none", "wait 0.1");
         Assert.True(Active("Reticle"));
         Assert.False(Active("Left Ray"));

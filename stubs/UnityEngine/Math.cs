@@ -155,6 +155,8 @@ namespace UnityEngine
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
+            if (f.magnitude < 0.5f)
+                return identity;
             Vector3 r = Vector3.Cross(upwards, f).normalized;
             if (r.magnitude < 1e-5f)
                 r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : new Vector3(1, 0, 0), f).normalized;

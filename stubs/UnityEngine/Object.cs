@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
@@ -89,8 +89,6 @@ namespace UnityEngine
             components.Add(transform);
             Engine.objects.Add(this);
         }
-
-        public bool activeSelf => active;
 
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -287,13 +285,13 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
-        public Vector3 TransformPoint(Vector3 point)
+        internal Vector3 TransformPoint(Vector3 point)
         {
             Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, point);
             return _parent == null ? local : _parent.TransformPoint(local);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             if (_parent != null)
                 point = _parent.InverseTransformPoint(point);

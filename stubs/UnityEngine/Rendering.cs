@@ -128,7 +128,7 @@ namespace UnityEngine
         public Mesh sharedMesh;
     }
 
-    public enum CameraClearFlags { Skybox = 1, Depth = 3 }
+    public enum CameraClearFlags { Depth = 3 }
 
     public class Camera : Behaviour
     {

@@ -54,7 +54,7 @@ namespace UnityEngine.EventSystems
         // Calls the handler on each active component of the target that has it.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
-            List<T> handlers = target.components.Where(c => c is T && (!(c is Behaviour b) || b.enabled) && target.activeInHierarchy).Cast<T>().ToList();
+            List<T> handlers = target.activeInHierarchy ? target.components.Where(c => c is T && (!(c is Behaviour b) || b.enabled)).Cast<T>().ToList() : new List<T>();
             handlers.ForEach(h => functor(h, eventData));
             return handlers.Count > 0;
         }
