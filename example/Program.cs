@@ -162,6 +162,8 @@ public class Tour
         Material material = renderer?.sharedMaterial;
         if (renderer != null && !renderer.enabled)
             parts.Add("hidden");
+        if (material != null)
+            parts.Add("material \"" + material.name + "\"");
         foreach (string texture in material?.GetTexturePropertyNames() ?? new string[0])
             parts.Add(texture + "=" + (material.GetTexture(texture) == null ? "none" : material.GetTexture(texture).name));
         if (material != null && material.HasProperty("_Blend"))
