@@ -234,26 +234,30 @@ public class ViewpointController : MonoBehaviour
 	}
 
 	void back_ground_audio_loaded(AudioClip audio_clip)	{
-		// The same music keeps playing across viewpoints.
-		if(backgroundAudioSource.clip == audio_clip && backgroundAudioSource.isPlaying)
-			return;
-
-		// A running fade-out would otherwise stop the new music.
+		// A running fade-out would otherwise stop the music.
 		if(backgroundFadeCoroutine != null) StopCoroutine(backgroundFadeCoroutine);
 
-		backgroundAudioSource.clip = audio_clip;
-		backgroundAudioSource.Play();
+		// The same music keeps playing across viewpoints; other music starts silent.
+		if(backgroundAudioSource.clip != audio_clip || !backgroundAudioSource.isPlaying)
+		{
+			backgroundAudioSource.clip = audio_clip;
+			backgroundAudioSource.volume = 0f;
+			backgroundAudioSource.Play();
+		}
 		fade_in_background_music();
 	}
 
+	/// <summary>
+	/// Raises the volume from where it is to backgroundAudioVolume; from silence it takes a second.
+	/// </summary>
 	IEnumerator FadeInBackgroundMusic()
 	{
 		float fadeInTime = 0;
-		backgroundAudioSource.volume = 0f;
+		float startVolume = backgroundAudioSource.volume;
 		while(backgroundAudioSource.volume < backgroundAudioVolume)
 		{
 			fadeInTime += Time.deltaTime;
-			backgroundAudioSource.volume = Mathf.Lerp(0f, backgroundAudioVolume, fadeInTime);
+			backgroundAudioSource.volume = Mathf.Lerp(startVolume, backgroundAudioVolume, fadeInTime);
 			yield return null;
 		}
 	}

@@ -151,7 +151,11 @@ public class JobTests
         Assert.Equal(0.2f, Music.volume, 3);
         play.Run("look Target 2-3", "tap", "wait 0.5");
         Assert.InRange(Music.volume, 0.05f, 0.15f);
-        play.Run("wait 0.7");
+        // Back to the wind before the fade-out ends: it plays on at full volume.
+        play.Run("look Target 3-2", "tap", "wait 1.2");
+        Assert.True(Music.isPlaying);
+        Assert.Equal(0.2f, Music.volume, 3);
+        play.Run("look Target 2-3", "tap", "wait 1.2");
         Assert.False(Music.isPlaying);
     }
 
