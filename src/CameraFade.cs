@@ -4,6 +4,7 @@ public class CameraFade : MonoBehaviour {
     Material fadeMaterial;
 
     public float fadeDuration = 3f;
+    float startTime;
 
     void Awake()
     {
@@ -15,6 +16,7 @@ public class CameraFade : MonoBehaviour {
         // Starts fully opaque so the first frame is covered.
         mColor.a = 1;
         fadeMaterial.color = mColor;
+        startTime = Time.time;
     }
 
     void Update()
@@ -23,9 +25,9 @@ public class CameraFade : MonoBehaviour {
 
         if (mColor.a > 0f)
         {
-            // Driven by Time.time, so with fadeDuration 3 alpha is 0.5 at 1.5 seconds and 0 from 3
+            // Counts from Awake, so with fadeDuration 3 alpha is 0.5 at 1.5 seconds and 0 from 3
             // seconds on.
-            mColor.a = Mathf.Lerp(1f, 0f, Time.time / fadeDuration);
+            mColor.a = Mathf.Lerp(1f, 0f, (Time.time - startTime) / fadeDuration);
             fadeMaterial.color = mColor;
         }
         else

@@ -21,6 +21,7 @@ public class LoadMainScript : MonoBehaviour, IPointerClickHandler, IPointerEnter
         if (_double_load_block)
             return;
         _double_load_block = true;
+        Tutorial_Start_Button._tutorial_enabled = false;
 
         loadingAnim.SetActive(true);
         SceneManager.LoadSceneAsync("main");

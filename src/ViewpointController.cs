@@ -79,6 +79,11 @@ public class ViewpointController : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		AudioManager.stopVoiceoversDelegate -= PauseVoiceover;
+	}
+
 	void initial_viewpoint_load_complete(Cubemap left, Cubemap right) {
 		// A missing right-eye cubemap reuses the left, showing a mono panorama in both eyes.
 		if(right == null) {

@@ -40,17 +40,15 @@ public class JobTests
     }
 
     [Fact]
-    public void Start_button_shows_the_loading_animation_and_loads_main_once()
+    public void Start_button_shows_the_loading_animation_and_loads_main_once_without_the_tutorial()
     {
         Play play = new Play();
-        play.Run("wait 0.1", "look Start Button", "wait 1");
+        play.Run("wait 0.1", "look Tutorial Start Button", "wait 2.1", "back", "look Start Button", "wait 1");
         Assert.InRange(Get("Start Button").transform.localScale.x, 0.128f, 0.13f);
-        LoadMainScript start = Get<LoadMainScript>("Start Button");
-        start.OnPointerClick(null);
-        start.OnPointerClick(null);
+        Assert.DoesNotContain("scene main", play.Run("tap"));
         Assert.True(Active("Loading"));
-        Assert.Equal(1, Count(play.Run("wait 0.1"), "scene main loaded"));
-        Assert.False(Tutorial_Start_Button._tutorial_enabled);
+        Assert.Equal(1, Count(play.Run("tap", "wait 0.1"), "scene main loaded"));
+        Assert.False(Active("Viewpoint Tip"));
     }
 
     [Fact]
@@ -321,6 +319,11 @@ public class JobTests
         play.Run("wait 0.1");
         Assert.DoesNotContain("scene lobby", play.Run("back 0.3", "wait 0.1"));
         Assert.Contains("scene lobby", play.Run("back", "wait 0.1"));
+        // Main entered a second time: its narration starts and a target moves on, with no exception.
+        play.Run("look Start Button", "tap", "wait 1.5");
+        Assert.True(Narration.isPlaying);
+        play.Run("look Target 1-2", "tap", "wait 0.1");
+        Assert.True(Active("Viewpoint 2"));
         XRDevice.model = "Oculus Go";
         SceneManager.LoadScene("lobby");
         play.Run("wait 0.1");
@@ -331,6 +334,9 @@ public class JobTests
     public void Camera_fade_clears_over_three_seconds_then_removes_itself()
     {
         Play play = new Play();
+        play.Run("wait 3.5");
+        Assert.Null(Get("Camera Fade"));
+        SceneManager.LoadScene("main");
         play.Run("wait 0.1");
         Assert.InRange(MaterialOf("Camera Fade").color.a, 0.95f, 1f);
         play.Run("wait 1.4");

@@ -30,8 +30,13 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     // Plays without sound: isPlaying holds from Play or PlayDelayed until the delay and the clip's
-    // length have passed, or until Pause or Stop.
+    // length have passed, or until Pause or Stop. A destroyed source throws, as in Unity.
     public class AudioSource : Behaviour
     {
         AudioClip _clip;
@@ -39,21 +44,40 @@ namespace UnityEngine
         double endTime, remaining;
         public float volume = 1f;
 
+        void Check()
+        {
+            if (destroyed)
+                throw new MissingReferenceException("The AudioSource has been destroyed but is still used.");
+        }
+
         public AudioClip clip
         {
-            get => _clip;
+            get
+            {
+                Check();
+                return _clip;
+            }
             set
             {
+                Check();
                 if (value != _clip)
                     paused = playing = false;
                 _clip = value;
             }
         }
 
-        public bool isPlaying => playing && _clip != null && Engine.now < endTime;
+        public bool isPlaying
+        {
+            get
+            {
+                Check();
+                return playing && _clip != null && Engine.now < endTime;
+            }
+        }
 
         public void Play()
         {
+            Check();
             endTime = Engine.now + (paused ? remaining : _clip?.length ?? 0);
             playing = true;
             paused = false;
@@ -75,7 +99,11 @@ namespace UnityEngine
             playing = false;
         }
 
-        public void Stop() => playing = paused = false;
+        public void Stop()
+        {
+            Check();
+            playing = paused = false;
+        }
     }
 
     public class ResourceRequest

@@ -17,7 +17,8 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal static bool building;
-        internal static readonly List<string> pendingScenes = new List<string>();
+        // Scenes to load, each at the end of its frame.
+        internal static readonly List<(string name, int frame)> pendingScenes = new List<(string, int)>();
         internal static double now;
         internal static float delta;
         internal static int frame;
@@ -80,10 +81,10 @@ namespace UnityEngine
                     coroutine.Step();
             coroutines.RemoveAll(c => c.done);
             DestroyPending();
-            while (pendingScenes.Count > 0)
+            for (int i; (i = pendingScenes.FindIndex(s => s.frame <= frame)) >= 0;)
             {
-                string name = pendingScenes[0];
-                pendingScenes.RemoveAt(0);
+                string name = pendingScenes[i].name;
+                pendingScenes.RemoveAt(i);
                 Load(name);
             }
         }
@@ -243,9 +244,10 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) => Engine.pendingScenes.Add(sceneName);
+        public static void LoadScene(string sceneName) => Engine.pendingScenes.Add((sceneName, Engine.frame));
 
-        public static void LoadSceneAsync(string sceneName) => Engine.pendingScenes.Add(sceneName);
+        // An async load never ends in the frame that asks for it: it ends with the next.
+        public static void LoadSceneAsync(string sceneName) => Engine.pendingScenes.Add((sceneName, Engine.frame + 1));
     }
 }
 
