@@ -100,6 +100,7 @@ public class ViewpointController : MonoBehaviour
 	}
 
 	void fade_in_background_music() {
+		if(backgroundFadeCoroutine != null) StopCoroutine(backgroundFadeCoroutine);
 		backgroundFadeCoroutine = StartCoroutine(FadeInBackgroundMusic());
 	}
 
@@ -239,9 +240,6 @@ public class ViewpointController : MonoBehaviour
 	}
 
 	void back_ground_audio_loaded(AudioClip audio_clip)	{
-		// A running fade-out would otherwise stop the music.
-		if(backgroundFadeCoroutine != null) StopCoroutine(backgroundFadeCoroutine);
-
 		// The same music keeps playing across viewpoints; other music starts silent.
 		if(backgroundAudioSource.clip != audio_clip || !backgroundAudioSource.isPlaying)
 		{
