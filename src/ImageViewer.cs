@@ -32,7 +32,7 @@ public class ImageViewer : MonoBehaviour
 	protected IEnumerator DoShrink()
 	{
 		float zoomElapsedTime = 0f;
-		while (this.transform.position.z < zoomOutPosZ) 
+		while (this.transform.localPosition.z < zoomOutPosZ) 
 		{
 			// Dividing by zoomDuration makes t reach 1 after 1.5 seconds; at 0.75 seconds z is
 			// 507, halfway from 14 to 1000.

@@ -116,8 +116,7 @@ private Coroutine slideCoroutine;
 
                 youAreHereInstance.transform.parent = mapTarget.transform;
                 youAreHereInstance.transform.localPosition = Vector3.zero;
-                // default(Quaternion) is all zeros rather than identity.
-                youAreHereInstance.transform.localRotation = default(Quaternion);
+                youAreHereInstance.transform.localRotation = Quaternion.identity;
                 youAreHereInstance.transform.localScale = new Vector3(1f, 1f, 1f);
 
                 return;

@@ -251,10 +251,15 @@ public class ResourceController : MonoBehaviour
         string right_cubemap_path = "Eyes/" + index_string + "_RIGHT";
 
         _viewpoint_loader = new Viewpoint_Loader(left_cubemap_path, right_cubemap_path);
+        Viewpoint_Loader viewpoint_loader = _viewpoint_loader;
 
-        // The callback reads the static loader, which a later request may already have replaced.
+        // A pair that a later request replaced while it loaded is released once handed on.
         _viewpoint_loader.start_load (delegate() {
-            viewpoint_loaded_delegate.Invoke(_viewpoint_loader.get_left (), _viewpoint_loader.get_right ());
+            viewpoint_loaded_delegate.Invoke(viewpoint_loader.get_left (), viewpoint_loader.get_right ());
+            if (viewpoint_loader != _viewpoint_loader)
+            {
+                viewpoint_loader.unload_resources();
+            }
         });
     }
 
@@ -282,16 +287,14 @@ public class ResourceController : MonoBehaviour
 
     void Awake()
     {
-        // Runs on every Awake, including for duplicates about to be destroyed, so it resets the
-        // batch list.
-        Batch_Loader.init();
-
         if (_instance != null && _instance != this)
         {
             Destroy(gameObject);
         }
         else
         {
+            // Only the kept instance starts the batch list, so a duplicate drops no pending load.
+            Batch_Loader.init();
             DontDestroyOnLoad(gameObject);
             _instance = this;
         }

@@ -29,6 +29,11 @@ public class SpeechBubble : MonoBehaviour, IPointerClickHandler
         resourceController = ResourceController.Instance;
     }
 
+    void OnDestroy()
+    {
+        AudioManager.stopVoiceoversDelegate -= PauseAudio;
+    }
+
     public void OnPointerClick (PointerEventData eventData)
     {
         if (!Target_Indicator.singleton.can_click(transform))

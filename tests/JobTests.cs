@@ -25,6 +25,12 @@ public class JobTests
         SceneManager.LoadScene("main");
         play.Run("wait 0.1");
         Assert.True(resources != null && resources == ResourceController.Instance);
+        // A second controller waking, as when the boot scene loads again, drops no pending load.
+        bool loaded = false;
+        resources.load_texture_async("Textures/map", t => loaded = t != null);
+        new GameObject("Loader").AddComponent<ResourceController>();
+        play.Run("wait 0.1");
+        Assert.True(loaded && resources == ResourceController.Instance);
     }
 
     [Fact]
@@ -208,6 +214,10 @@ public class JobTests
         Assert.True(guide.isPlaying);
         play.Run("wait 0.2");
         Assert.Equal("play", Texture("Guide", "_MainTex"));
+        // Main entered again: the old bubble no longer listens for a new voiceover.
+        SceneManager.LoadScene("main");
+        play.Run("wait 0.1");
+        Assert.DoesNotContain(AudioManager.stopVoiceoversDelegate.GetInvocationList(), d => (UnityEngine.Object)d.Target == null);
     }
 
     [Fact]
@@ -396,6 +406,16 @@ public class JobTests
         viewer.Shrink();
         play.Run("wait 1.6");
         Assert.Equal(1000f, Get("Background Image").transform.position.z);
+        Assert.False(Get<Renderer>("Background Image").enabled);
+        // Under a parent placed nearer, it still goes fully out and hides.
+        GameObject holder = new GameObject("Holder");
+        holder.transform.position = new Vector3(0, 0, -5);
+        Get("Background Image").transform.parent = holder.transform;
+        viewer.Grow();
+        play.Run("wait 1.6");
+        viewer.Shrink();
+        play.Run("wait 1.6");
+        Assert.Equal(1000f, Get("Background Image").transform.localPosition.z);
         Assert.False(Get<Renderer>("Background Image").enabled);
     }
 }
